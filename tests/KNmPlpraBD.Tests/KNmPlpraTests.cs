@@ -25,13 +25,13 @@ namespace KNmPlpraBD.Tests
             return puerto;
         }
 
-        private static KNmPlpra Conectar(int puerto, string usuario = "ADMIN")
+        private static KNmPlpra Conectar(int puerto)
         {
             var cliente = new KNmPlpra();
             cliente.Set_Appserver("localhost", puerto.ToString());
             object datos;
             string error;
-            Assert.Equal(0, cliente.ProgramLogin(new object[] { usuario }, out datos, out error));
+            Assert.Equal(0, cliente.ProgramLogin(new object[] { "ADMIN" }, out datos, out error));
             return cliente;
         }
 
