@@ -112,8 +112,8 @@ namespace KNmPlpraBD
         {
             try { g_data_in = p_data_in; object[] m_datain = (object[])p_data_in; object[] m_dataout; var result = com.ProgramLogin(m_datain, out m_dataout, out p_txtError); p_data_out = m_dataout; return result; }
             catch (FaultException M) { throw new COMException(M.Message); }
-            catch (CommunicationException M) { p_data_out = 0; p_txtError = M.Message; return 0; }
-            catch (TimeoutException M) { p_data_out = 0; p_txtError = M.Message; return 0; }
+            catch (CommunicationException M) { p_data_out = 0; p_txtError = M.Message; return 1; }
+            catch (TimeoutException M) { p_data_out = 0; p_txtError = M.Message; return 1; }
             catch (Exception M) { throw new COMException(M.Message); }
         }
 

@@ -137,7 +137,7 @@ namespace KNmPlpraBD.Tests
                 Assert.Equal(new object[] { "SELECT 1" }, (object[])datos);
                 var perdida = Assert.Throws<COMException>(() => otro.Generic(new object[] { "a" }, out datos));
                 Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", perdida.Message);
-                tercero.ProgramLogin(new object[] { "ADMIN" }, out datos, out error);
+                Assert.Equal(1, tercero.ProgramLogin(new object[] { "ADMIN" }, out datos, out error));
                 Assert.NotEmpty(error);
             }
             finally { servidor.Close(); }
