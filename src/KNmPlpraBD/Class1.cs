@@ -47,7 +47,7 @@ namespace KNmPlpraBD
             {
                 Params = "";
             }
-            object[] m_parametros = Params is object[] && !(Params is DBNull) ? (object[])Params : new object[1] { Params };
+            object[] m_parametros = Params is object[] ? (object[])Params : new object[1] { Params };
             try
             {
                 var result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref m_parametros, ref OwnerData);
@@ -136,7 +136,7 @@ namespace KNmPlpraBD
             catch (Exception M) { throw new COMException(M.GetType().FullName + "  " + M.Message); }
         }
 
-        public void ActualizarSalidas(System.String pStCodProg)
+        public void ActualizarSalidas(string pStCodProg)
         {
             try { com.ActualizarSalidas(pStCodProg); }
             catch (FaultException M) { throw new COMException(M.Message); }
@@ -147,7 +147,7 @@ namespace KNmPlpraBD
 
         public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
         {
-            try { object[] m_pArrPrograma = (object[])pArrPrograma; object[] datos; com.BuscarPathProgramaArreglo(m_pArrPrograma, @pStParams, @pStTipUsua, @pStCodUsua, out datos); pDataOUT = datos; }
+            try { object[] m_pArrPrograma = (object[])pArrPrograma; object[] datos; com.BuscarPathProgramaArreglo(m_pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out datos); pDataOUT = datos; }
             catch (FaultException M) { throw new COMException(M.Message); }
             catch (CommunicationException M) { throw new COMException(M.GetType().FullName + "  " + Message); }
             catch (TimeoutException M) { throw new COMException(M.GetType().FullName + "  " + Message); }
